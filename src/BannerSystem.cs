@@ -135,7 +135,7 @@ public class BannerSystem : MonoBehaviour {
 							info.img = lines[i];
 							bannerList.Add(info);
 
-							StartCoroutine(GetImgFile(info));
+							yield return StartCoroutine(GetImgFile(info));
 						}
 						else
 						{
