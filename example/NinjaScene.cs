@@ -15,9 +15,9 @@ public class NinjaScene
     public BannerSystem Banner;
     public GameObject BannerRemove;
 
-    readonly GameObject pow = EngineLoop.Asset("Pow");
-    readonly GameObject wallLeftEffect = EngineLoop.Asset("WallLeftEffect");
-    readonly GameObject wallRightEffect = EngineLoop.Asset("WallRightEffect");
+    readonly GameObject pow = Effect("Pow");
+    readonly GameObject wallLeftEffect = Effect("WallLeftEffect");
+    readonly GameObject wallRightEffect = Effect("WallRightEffect");
 
     /// <summary>Unloads whatever ran before, as a fresh start of the program, and builds the scene.</summary>
     public static NinjaScene Build()
@@ -167,6 +167,13 @@ public class NinjaScene
         weapon.LeftWallEffect = wallLeftEffect;
         weapon.RightWallEffect = wallRightEffect;
         weapon.PowPosition = position;
+    }
+
+    static GameObject Effect(string name)
+    {
+        GameObject effect = EngineLoop.Asset(name);
+        effect.tag = "Effect";
+        return effect;
     }
 
     GameObject ScoreMarks(string name)

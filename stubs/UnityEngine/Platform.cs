@@ -115,7 +115,10 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A download that runs beside the frames; a coroutine that yields it resumes once it is done.</summary>
+    /// <summary>
+    /// A download; a coroutine that yields it resumes on a later frame once it is done. A file:// URL is
+    /// read at once, so that the same commands give the same run; http(s) runs beside the frames.
+    /// </summary>
     public sealed class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient();
@@ -125,7 +128,7 @@ namespace UnityEngine
         {
             Uri uri;
             if (Uri.TryCreate(url, UriKind.Absolute, out uri) && uri.IsFile)
-                download = Task.Run(() => File.ReadAllBytes(uri.LocalPath));
+                download = File.Exists(uri.LocalPath) ? Task.FromResult(File.ReadAllBytes(uri.LocalPath)) : Task.FromException<byte[]>(new FileNotFoundException(url));
             else
                 download = client.GetByteArrayAsync(url);
         }
