@@ -7,26 +7,22 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType
     {
-        Consumable,
         NonConsumable
     }
 
     public enum PurchaseProcessingResult
     {
-        Complete,
-        Pending
+        Complete
     }
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
         PaymentDeclined
     }
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
-        NoProductsAvailable
+        PurchasingUnavailable
     }
 
     public sealed class ProductDefinition

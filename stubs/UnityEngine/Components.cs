@@ -9,8 +9,6 @@ namespace UnityEngine
     public enum RigidbodyConstraints2D
     {
         None = 0,
-        FreezePositionX = 1,
-        FreezePositionY = 2,
         FreezeRotation = 4
     }
 
@@ -130,11 +128,10 @@ namespace UnityEngine
     public sealed class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
-            return new Sprite { texture = texture, rect = rect };
+            return new Sprite { texture = texture };
         }
     }
 

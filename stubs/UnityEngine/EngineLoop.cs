@@ -218,7 +218,7 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
         static bool mouseDown;
 
-        public static Vector3 mousePosition { get; set; }
+        public static Vector3 mousePosition { get; private set; }
 
         public static bool GetButtonDown(string buttonName)
         {

@@ -47,11 +47,6 @@ namespace UnityEngine
             this.y = y;
             this.z = z;
         }
-
-        public override string ToString()
-        {
-            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.00}, {1:0.00}, {2:0.00})", x, y, z);
-        }
     }
 
     public struct Quaternion
@@ -75,11 +70,6 @@ namespace UnityEngine
 
         public static Color white { get { return new Color(1f, 1f, 1f); } }
         public static Color black { get { return new Color(0f, 0f, 0f); } }
-
-        public override string ToString()
-        {
-            return this.Equals(white) ? "white" : this.Equals(black) ? "black" : string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a);
-        }
     }
 
     public struct Rect

@@ -94,11 +94,6 @@ namespace UnityEngine
         {
             return base.GetHashCode();
         }
-
-        public override string ToString()
-        {
-            return name;
-        }
     }
 
     public sealed class GameObject : Object
@@ -148,7 +143,7 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+        public string tag { get { return gameObject.tag; } }
 
         public T GetComponent<T>()
         {
