@@ -15,8 +15,15 @@ public static class Program
         string line;
         while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
-            if (!host.Do(line))
-                Console.WriteLine("unknown command: " + line);
+            try
+            {
+                if (!host.Do(line))
+                    Console.WriteLine("unknown command: " + line);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("could not deliver \"" + line + "\": " + e.Message);
+            }
             Console.WriteLine(host.Status());
         }
         PlayerPrefs.Save();
