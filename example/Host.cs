@@ -26,7 +26,7 @@ public class Host
 
     public void Wait(float seconds)
     {
-        for (int i = 0; i < System.Math.Round(seconds * 60); i++)
+        for (int i = 0; i < System.Math.Round(seconds / EngineLoop.FrameTime); i++)
             EngineLoop.Frame();
     }
 

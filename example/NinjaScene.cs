@@ -126,7 +126,6 @@ public class NinjaScene
         body.transform.position = new Vector3(x, 2, 0);
         body.AddComponent<AudioSource>();
         body.AddComponent<Animation>();
-        body.AddComponent<Collider2D>();
         Player p = body.AddComponent<Player>();
         Serialized(p, "objectRigidobody2d", body.AddComponent<Rigidbody2D>());
         p.startSpeed = 300;
