@@ -351,9 +351,9 @@ public class SC_GameManager : MonoBehaviourSingleton<SC_GameManager>
 
     public void AttackPlayer1(int Damage)
     {
-        // Damage is ignored only in "GameSet", the pause between rounds. HP can drop below zero,
-        // and the slider receives the raw value.
-        if (GameState == "GameSet") { return; }
+        // Damage is ignored in "GameSet", the pause between rounds, and in "GameEnd" once the match
+        // is won. HP can drop below zero, and the slider receives the raw value.
+        if (GameState == "GameSet" || GameState == "GameEnd") { return; }
         Player1HP = Player1HP - Damage;
         Player1HPUI.GetComponent<Slider>().value = Player1HP;
 
@@ -392,7 +392,7 @@ public class SC_GameManager : MonoBehaviourSingleton<SC_GameManager>
     /// </summary>
     public void AttackPlayer2(int Damage)
     {
-        if (GameState == "GameSet") { return; }
+        if (GameState == "GameSet" || GameState == "GameEnd") { return; }
         Player2HP = Player2HP - Damage;
         Player2HPUI.GetComponent<Slider>().value = Player2HP;
         if (Player2HP <= 0)

@@ -167,6 +167,11 @@ public class MatchTests : GameTest
         Assert.Equal("GameEnd", M.GameState);
         Assert.Equal(3, M.Player2Score);
         Assert.True(M.Player2ResultUI.activeSelf);
+        M.AttackPlayer2(100);
+        M.AttackPlayer1(100);
+        Assert.Equal("GameEnd", M.GameState);
+        Assert.Equal(0, M.Player1Score);
+        Assert.Equal(3, M.Player2Score);
         Do("wait 1");
         Assert.Equal(0.01f, Time.timeScale);
         Do("wait 5");
