@@ -46,6 +46,8 @@ public class GoogleAdmob : MonoBehaviourSingleton<GoogleAdmob>
         {
             string adUnitId = "YOUR_BANNER_AD_UNIT_ID";
             Debug.Log("RequestBanner");
+            if (bannerView != null)
+                bannerView.Destroy();
             // Create a banner at the bottom of the screen.
             bannerView = new BannerView(adUnitId, AdSize.Banner, AdPosition.Bottom);
 
@@ -145,6 +147,7 @@ public class GoogleAdmob : MonoBehaviourSingleton<GoogleAdmob>
         }
         else
         {
+            interstitial.Destroy();
             this.RequestInterstitial();
         }
     }
@@ -261,7 +264,7 @@ public class GoogleAdmob : MonoBehaviourSingleton<GoogleAdmob>
         loadvideoReq = false;
 
         if (readyAdsEnd != null)
-            readyAdsEnd(1);
+            readyAdsEnd(0);
     }
 
     public void HandleRewardBasedVideoOpened(object sender, EventArgs args)

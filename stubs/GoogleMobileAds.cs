@@ -77,6 +77,11 @@ namespace GoogleMobileAds.Api
             return loaded;
         }
 
+        public void Destroy()
+        {
+            loaded = false;
+        }
+
         /// <summary>The ad opens on the next frame and the player closes it on the one after.</summary>
         protected void Open(string what, Action beforeClose)
         {
@@ -118,11 +123,6 @@ namespace GoogleMobileAds.Api
         {
             if (loaded)
                 Open("an interstitial", null);
-        }
-
-        public void Destroy()
-        {
-            loaded = false;
         }
     }
 

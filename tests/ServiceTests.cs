@@ -129,6 +129,11 @@ public class ServiceTests : GameTest
         Assert.False(admob.IsVideoReady());
         Do("wait 0.1");
         Assert.Equal(1, result);
+        ready = -1;
+        admob.ShowRewardBasedVideo(r => ready = r, r => result = r);
+        Assert.Equal(-1, ready);
+        admob.HandleRewardBasedVideoFailedToLoad(null, new GoogleMobileAds.Api.AdFailedToLoadEventArgs { Message = "No fill" });
+        Assert.Equal(0, ready);
         Do("wait 0.2");
         Assert.True(admob.IsVideoReady());
     }
