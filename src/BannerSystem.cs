@@ -100,7 +100,7 @@ public class BannerSystem : MonoBehaviour {
         WWW www = new WWW(url);
         yield return www;
 
-        if(www.isDone)
+        if(www.isDone && string.IsNullOrEmpty(www.error))
         {
             bannerList.Clear();
             string[] lines = www.text.Split('\n');
@@ -174,6 +174,7 @@ public class BannerSystem : MonoBehaviour {
             string base64String = Convert.ToBase64String(bytes);
             writeStringToFile(base64String, filename);
         }
+        www.Dispose();
     }
 
     IEnumerator LoadLocalBannerInfo()

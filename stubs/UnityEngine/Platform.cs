@@ -135,6 +135,9 @@ namespace UnityEngine
 
         public bool isDone { get { return download.IsCompleted; } }
 
+        /// <summary>Why the download failed, null while it runs or when it succeeded.</summary>
+        public string error { get { return download.IsFaulted ? download.Exception.InnerException.Message : null; } }
+
         public byte[] bytes { get { return download.IsCompletedSuccessfully ? download.Result : new byte[0]; } }
 
         /// <summary>The downloaded text, "" on an error.</summary>
