@@ -60,7 +60,8 @@ public class GooglePlayGame : MonoBehaviourSingleton<GooglePlayGame>{
         }
         else
         {
-            // If already authenticated, success is reported at once and bLogin is left unchanged.
+            // If already authenticated, bLogin is set and success is reported at once.
+            bLogin = true;
             if (login_Result != null)
                 login_Result(true);
         }

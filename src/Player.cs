@@ -184,8 +184,9 @@ public class Player : MonoBehaviour {
 
     public void ChangeDirection(float direction)
     {
-        float scaleNow = this.gameObject.GetComponent<Transform>().localScale.x;
-        scaleNow = direction;
+        Vector3 scaleNow = this.gameObject.GetComponent<Transform>().localScale;
+        scaleNow.x = direction;
+        this.gameObject.GetComponent<Transform>().localScale = scaleNow;
     }
 
     public void Attack()
