@@ -18,7 +18,7 @@ public class GoogleAdmob : MonoBehaviourSingleton<GoogleAdmob>
     private System.Action<int> readyAdsEnd;
 
     private bool loadvideoReq;
-    private bool redwardSuccess;
+    private bool rewardSuccess;
 
     private string adUnitId;
 
@@ -111,7 +111,7 @@ public class GoogleAdmob : MonoBehaviourSingleton<GoogleAdmob>
 
     #endregion
 
-    #region interstitValiable
+    #region interstitial
 
     public void RequestInterstitial()
     {
@@ -180,7 +180,7 @@ public class GoogleAdmob : MonoBehaviourSingleton<GoogleAdmob>
 
     #endregion
 
-    #region reWardValiable
+    #region rewardVideo
     public bool IsVideoReady()
     {
         return rewardBasedVideo.IsLoaded();
@@ -226,7 +226,7 @@ public class GoogleAdmob : MonoBehaviourSingleton<GoogleAdmob>
 
     public void ShowRewardBasedVideo(System.Action<int> ready, System.Action<int> result)
     {
-        redwardSuccess = false;
+        rewardSuccess = false;
         readyAdsEnd = ready;
         showAdsEnd = result;
         if (this.rewardBasedVideo.IsLoaded())
@@ -280,12 +280,12 @@ public class GoogleAdmob : MonoBehaviourSingleton<GoogleAdmob>
         readyAdsEnd = null;
         StartCoroutine(LoadVideo());
 
-        if (redwardSuccess)
+        if (rewardSuccess)
             showAdsEnd(1);
         else
             showAdsEnd(0);
 
-        redwardSuccess = false;
+        rewardSuccess = false;
 
     }
 
@@ -301,7 +301,7 @@ public class GoogleAdmob : MonoBehaviourSingleton<GoogleAdmob>
         double amount = args.Amount;
         print("HandleRewardBasedVideoRewarded event received for "
                      + amount.ToString() + " " + type);
-        redwardSuccess = true;
+        rewardSuccess = true;
     }
 
     public void HandleRewardBasedVideoLeftApplication(object sender, EventArgs args)
