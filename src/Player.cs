@@ -255,7 +255,7 @@ public class Player : MonoBehaviour {
                     {
                         // The shuriken clone records its thrower in PlayerPref and is pushed
                         // horizontally with force 100 in the facing direction.
-                        Rigidbody2D instantiatedClone1 = Instantiate(ShurikenBullet, Weapon.transform.position, Weapon.transform.rotation) as Rigidbody2D;
+                        Rigidbody2D instantiatedClone1 = Instantiate(ShurikenBullet, Weapon.transform.position, Weapon.transform.rotation);
                         instantiatedClone1.GetComponent<SC_WeaponCol>().PlayerPref = this.gameObject;
                         Vector2 VectorShuriken1 = new Vector2(-1, 0);
                         VectorShuriken1 = VectorShuriken1.normalized;
@@ -264,7 +264,7 @@ public class Player : MonoBehaviour {
                     }
                     else
                     {
-                        Rigidbody2D instantiatedClone1 = Instantiate(ShurikenBullet, Weapon.transform.position, Weapon.transform.rotation) as Rigidbody2D;
+                        Rigidbody2D instantiatedClone1 = Instantiate(ShurikenBullet, Weapon.transform.position, Weapon.transform.rotation);
                         instantiatedClone1.GetComponent<SC_WeaponCol>().PlayerPref = this.gameObject;
                         Vector2 VectorShuriken1 = new Vector2(1, 0);
                         VectorShuriken1 = VectorShuriken1.normalized;
