@@ -272,8 +272,7 @@ public class BannerSystem : MonoBehaviour {
         {
             FileStream file = new FileStream(path, FileMode.Open, FileAccess.Read);
             StreamReader sr = new StreamReader(file);
-            string result = null;
-            result = sr.ReadToEnd();
+            string result = sr.ReadToEnd();
             sr.Close();
             file.Close();
             return result;
